@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EnemyHudController : PlayerHudController
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        
+    }
+}
