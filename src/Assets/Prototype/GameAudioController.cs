@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum GameSoundType
-{
-    Music, Ambient, Game
-};
-
 public class GameAudioController : MonoBehaviour
 {
     public static GameAudioController instance;

@@ -20,7 +20,7 @@ public class LobbySlotController : MonoBehaviour
         }
 
         controllerType = type;
-        if (controllerType == ControllerType.Controller)
+        if (controllerType == ControllerType.Gamepad)
         {
             controller.enabled = true;
             keyboard.enabled = false;
