@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using TMPro;
+using UnityEngine.InputSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -43,8 +44,16 @@ public static class Program
             case "screen":
                 Screen();
                 break;
+            case "join":
+                Engine.Objects.SelectMany(g => g.GetComponents<PlayerInputManager>()).First().JoinPlayer(words[1]);
+                break;
             default:
-                throw new ArgumentException("unknown command");
+                // P ACTION [X [Y]]: player P's device sends an action (a button is 1 unless told 0).
+                int player = int.Parse(words[0]);
+                var value = new Vector2(words.Length > 2 ? float.Parse(words[2]) : 1, words.Length > 3 ? float.Parse(words[3]) : 0);
+                PlayerInput input = PlayerInput.all.FirstOrDefault(p => p.playerIndex == player) ?? throw new ArgumentException($"no player {player}");
+                input.Send(words[1], value);
+                break;
         }
     }
 
@@ -90,6 +99,7 @@ public static class Program
                 Image i => $" image {i.color}{(i.enabled ? "" : " off")}",
                 TextMeshProUGUI text => $" text \"{text.text}\"",
                 SpriteRenderer sprite => $" sprite {sprite.color}",
+                PlayerInput p => $" player {p.playerIndex} scheme {p.currentControlScheme} map {p.currentActionMap} neverAutoSwitch {p.neverAutoSwitchControlSchemes}",
                 AudioSource a => $" sound {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:0.00}",
                 _ => "",
             };

@@ -1,4 +1,5 @@
 // What Unity's scene files would hold: only the objects and serialized fields the scripts look up or are given.
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -12,14 +13,27 @@ public static class Scenes
     {
         SceneManager.Register("boot", Boot);
         SceneManager.Register("MainMenu", MainMenu);
+        SceneManager.Register("MultiplayerLobby", MultiplayerLobby);
     }
 
     private static void Boot()
     {
         GameObject controller = Make("GameController", tag: "GameController");
         controller.AddComponent<GameManager>();
-        controller.AddComponent<PlayerInputManagerController>();
-        controller.AddComponent<PlayerInputManager>();
+        var joined = controller.AddComponent<PlayerInputManagerController>();
+        GameObject prefab = Boat("Boat", controller.transform, 0, 0, enemy: false);
+        prefab.SetActive(false);
+        PlayerInput input = prefab.AddComponent<PlayerInput>();
+        input.actions["UI"] = new Dictionary<string, string> { ["Start"] = "StartPressedUI", ["Cancel"] = "CancelPressedUI" };
+        input.actions["Player"] = new Dictionary<string, string>
+        {
+            ["Move"] = "PlayerMove", ["Sail"] = "PlayerAdjustSail", ["Pause"] = "PlayerPause",
+            ["LeftMouse"] = "PlayerShootLeftCannonMouse", ["RightMouse"] = "PlayerShootRightCannonMouse",
+            ["LeftTrigger"] = "PlayerShootLeftCannonGamepad", ["RightTrigger"] = "PlayerShootRightCannonGamepad",
+        };
+        input.actions["Pause"] = new Dictionary<string, string> { ["Pause"] = "PlayerPause" };
+        prefab.AddComponent<PlayerInputController>();
+        Add<PlayerInputManager>(controller, ("playerPrefab", prefab)).onPlayerJoined += joined.PlayerJoin;
 
         GameObject systems = Make("Systems");
         systems.AddComponent<DoNotDestroyScript>();
@@ -34,6 +48,13 @@ public static class Scenes
             ("levelWinSound", Sound("LevelWin", audio.transform, length: 2f)));
         GameObject particles = Make("Particles", systems.transform);
         Add<ParticleController>(particles, ("fireCannon", Make("CannonFireParticles", particles.transform).AddComponent<ParticleSystem>()));
+        GameObject ball = Make("CannonBall", systems.transform, 1000, 1000);
+        ball.AddComponent<Rigidbody2D>().mass = 4f;
+        CircleCollider2D ballCollider = ball.AddComponent<CircleCollider2D>();
+        ballCollider.radius = 0.1f;
+        ballCollider.isTrigger = true;
+        Add<CannonBallController>(ball, ("boatHitParticles", Make("BoatHitParticles", ball.transform).AddComponent<ParticleSystem>()));
+        Make("AimingDot", systems.transform, 1000, 1000, tag: "AimingDot");
         GameObject menus = Make("InGameMenu", systems.transform);
         Add<InGameMenuController>(menus,
             ("controlsMenu", Make("ControlsMenu", menus.transform, active: false)),
@@ -50,6 +71,45 @@ public static class Scenes
         BackgroundSound(new[] { "MenuMusic" }, new string[0]);
     }
 
+    private static void MultiplayerLobby()
+    {
+        GameObject lobby = Make("Lobby", tag: "Lobby");
+        var backgrounds = new Image[4];
+        var slots = new LobbySlotController[4];
+        for (int i = 0; i < 4; i++)
+        {
+            backgrounds[i] = Make($"PlayerBackground{i}", lobby.transform, active: false).AddComponent<Image>();
+            GameObject slot = Make($"LobbySlot{i}", backgrounds[i].transform);
+            slot.AddComponent<Image>();
+            slots[i] = Add<LobbySlotController>(slot,
+                ("controller", Make("ControllerIcon", slot.transform).AddComponent<Image>()),
+                ("keyboard", Make("KeyboardIcon", slot.transform).AddComponent<Image>()));
+        }
+        Add<LobbyController>(lobby, ("PlayerBackgroundObjects", backgrounds), ("lobbySlotControllers", slots),
+            ("PlayerPositions", Enumerable.Range(0, 4).Select(i => Make($"PlayerPosition{i}", lobby.transform, -6 + 4 * i, -2).transform).ToArray()));
+    }
+
+    // A boat as the player prefab and the enemies share it: the heading is -right, cannons fire along their attack points' up.
+    private static GameObject Boat(string name, Transform parent, float x, float y, bool enemy)
+    {
+        GameObject boat = Make(name, parent, x, y);
+        boat.AddComponent<Rigidbody2D>().drag = 0.5f;
+        boat.AddComponent<CircleCollider2D>().radius = 0.5f;
+        Add<BoatController>(boat, ("IsEnemy", enemy), ("sailTransform", Make("Sail", boat.transform).transform),
+            ("boatCircle", Make("Circle", boat.transform).AddComponent<SpriteRenderer>()));
+        Add<BoatWeaponController>(boat, ("isEnemy", enemy),
+            ("leftCannonAttackPoints", new[] { AttackPoint("LeftCannon1", boat, -0.3f, -0.7f, 180), AttackPoint("LeftCannon2", boat, 0.3f, -0.7f, 180) }),
+            ("rightCannonAttackPoints", new[] { AttackPoint("RightCannon1", boat, -0.3f, 0.7f, 0), AttackPoint("RightCannon2", boat, 0.3f, 0.7f, 0) }));
+        return boat;
+    }
+
+    private static Transform AttackPoint(string name, GameObject boat, float x, float y, float rotation)
+    {
+        Transform point = Make(name, boat.transform, x, y).transform;
+        point.localRotation = Quaternion.Euler(0, 0, rotation);
+        return point;
+    }
+
     private static void BackgroundSound(string[] music, string[] ambient)
     {
         GameObject sound = Make("BackgroundSound");
@@ -62,7 +122,7 @@ public static class Scenes
     {
         var go = new GameObject(name) { tag = tag };
         go.transform.parent = parent;
-        go.transform.position = new Vector3(x, y);
+        go.transform.localPosition = new Vector3(x, y);
         if (!active) go.SetActive(false);
         return go;
     }

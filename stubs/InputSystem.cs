@@ -1,5 +1,9 @@
-// Stand-in for Unity's input system.
-// Written from the game's callers and ../shared/HOST.md; not Unity's code.
+// Stand-in for Unity's input system: devices join players, and actions reach the game through the
+// player's current action map. Written from the game's callers and ../shared/HOST.md; not Unity's code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine.InputSystem
 {
     public class InputDevice
@@ -10,9 +14,11 @@ namespace UnityEngine.InputSystem
     {
         public struct CallbackContext
         {
-            public T ReadValue<T>() where T : struct => default;
+            internal Vector2 value;
 
-            public bool ReadValueAsButton() => false;
+            public T ReadValue<T>() where T : struct => typeof(T) == typeof(Vector2) ? (T)(object)value : (T)(object)value.x;
+
+            public bool ReadValueAsButton() => value.x >= 0.5f;
         }
     }
 
@@ -20,20 +26,49 @@ namespace UnityEngine.InputSystem
     {
         public string currentControlScheme;
         public bool neverAutoSwitchControlSchemes;
+        public int playerIndex = -1;
+        public string currentActionMap;
 
-        public void SwitchCurrentActionMap(string mapName)
+        // Action maps as the editor sets them: map name -> action name -> the method the action calls.
+        public Dictionary<string, Dictionary<string, string>> actions = new Dictionary<string, Dictionary<string, string>>();
+
+        public static IEnumerable<PlayerInput> all =>
+            Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<PlayerInput>()).ToList();
+
+        public void SwitchCurrentActionMap(string mapName) => currentActionMap = mapName;
+
+        // The player's device sends an action; it is delivered only in the current map.
+        public void Send(string action, Vector2 value)
         {
+            if (currentActionMap == null || !actions.TryGetValue(currentActionMap, out var map) || !map.TryGetValue(action, out string method)) return;
+            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) mb.Call(method, new InputAction.CallbackContext { value = value });
         }
     }
 
     public class PlayerInputManager : MonoBehaviour
     {
-        public void EnableJoining()
-        {
-        }
+        private bool joiningEnabled = true;
 
-        public void DisableJoining()
+        public GameObject playerPrefab;
+
+        public event Action<PlayerInput> onPlayerJoined;
+
+        public void EnableJoining() => joiningEnabled = true;
+
+        public void DisableJoining() => joiningEnabled = false;
+
+        // A new device presses a button: while joining is enabled, it gets a player of its own.
+        public PlayerInput JoinPlayer(string controlScheme)
         {
+            if (!joiningEnabled) return null;
+            int index = Enumerable.Range(0, int.MaxValue).First(i => PlayerInput.all.All(p => p.playerIndex != i));
+            GameObject player = Instantiate(playerPrefab);
+            PlayerInput input = player.GetComponent<PlayerInput>();
+            input.playerIndex = index;
+            input.currentControlScheme = controlScheme;
+            player.SetActive(true);
+            onPlayerJoined?.Invoke(input);
+            return input;
         }
     }
 }

@@ -198,6 +198,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
 
         internal void DestroyComponent()

@@ -6,6 +6,8 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public bool simulated = true;
+        public float mass = 1f;
+        public float drag;
 
         public float rotation { get; set; }
 

@@ -202,12 +202,12 @@ public class PlayerInputManagerController : MonoBehaviour
 
     public void ToggleSinglePlayer()
     {
-        players[0].input.neverAutoSwitchControlSchemes = false;
+        players[0].playerInput.neverAutoSwitchControlSchemes = false;
     }
 
     public void ToggleMultiplayer()
     {
-        players[0].input.neverAutoSwitchControlSchemes = true;
+        players[0].playerInput.neverAutoSwitchControlSchemes = true;
     }
 
     public void SetupPlayersForLevel()
