@@ -100,6 +100,7 @@ public static class Program
                 TextMeshProUGUI text => $" text \"{text.text}\"",
                 SpriteRenderer sprite => $" sprite {sprite.color}",
                 PlayerInput p => $" player {p.playerIndex} scheme {p.currentControlScheme} map {p.currentActionMap} neverAutoSwitch {p.neverAutoSwitchControlSchemes}",
+                Rigidbody2D r => $" velocity {r.velocity}",
                 AudioSource a => $" sound {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:0.00}",
                 _ => "",
             };

@@ -14,6 +14,11 @@ public static class Scenes
         SceneManager.Register("boot", Boot);
         SceneManager.Register("MainMenu", MainMenu);
         SceneManager.Register("MultiplayerLobby", MultiplayerLobby);
+        // Each level: its wind (direction, magnitude), then its enemies (x, y, rotation, canShoot).
+        SceneManager.Register("Level1", () => Level(40, 10, (-8, -6, 0, false)));
+        SceneManager.Register("Level2", () => Level(90, 10, (-8, -6, 0, false), (-8, 0, 0, true)));
+        SceneManager.Register("Level3", () => Level(180, 12, (-8, -6, 0, false), (-8, 0, 0, true), (6, 4, 180, true)));
+        SceneManager.Register("Level4", () => Level(270, 14, (-8, -6, 0, false), (-8, 0, 0, true), (6, 4, 180, true), (8, -8, 90, true)));
     }
 
     private static void Boot()
@@ -87,6 +92,55 @@ public static class Scenes
         }
         Add<LobbyController>(lobby, ("PlayerBackgroundObjects", backgrounds), ("lobbySlotControllers", slots),
             ("PlayerPositions", Enumerable.Range(0, 4).Select(i => Make($"PlayerPosition{i}", lobby.transform, -6 + 4 * i, -2).transform).ToArray()));
+    }
+
+    private static void Level(float windDirection, float windMagnitude, params (float x, float y, float rotation, bool canShoot)[] enemies)
+    {
+        GameObject start = Make("LevelStart", tag: "LevelStart");
+        Add<LevelStartController>(start, ("text", Make("Text", start.transform).AddComponent<TextMeshProUGUI>()));
+
+        GameObject hud = Make("Hud", tag: "Hud");
+        Add<PlayerHudMasterController>(hud, ("playerHuds", Enumerable.Range(0, 4).Select(i =>
+        {
+            GameObject playerHud = Make($"PlayerHud{i}", hud.transform, active: false);
+            Slider health = NewSlider("Health", playerHud.transform, 100, 100);
+            return Add<PlayerHudController>(playerHud, ("healthSlider", health),
+                ("healthFillImage", Make("Fill", health.transform).AddComponent<Image>()),
+                ("leftCannon", CannonHud("LeftCannon", playerHud.transform)), ("rightCannon", CannonHud("RightCannon", playerHud.transform)),
+                ("sailSlider", NewSlider("Sail", playerHud.transform, 1, 1)));
+        }).ToArray()));
+
+        GameObject pause = Make("PauseMenu", tag: "PauseMenu");
+        Add<PauseMenuScript>(pause, ("pauseMenuObject", Make("PausePanel", pause.transform, active: false)));
+        GameObject defeat = Make("DefeatScreen", tag: "DefeatScreen");
+        Add<DefeatScreenController>(defeat, ("defeatScreen", Make("DefeatPanel", defeat.transform, active: false)));
+        Add<WindController>(Make("Wind", tag: "LevelWind"), ("direction", windDirection), ("magnitude", windMagnitude));
+
+        GameObject spawn = Make("PlayerSpawn");
+        Add<PlayerSpawnController>(spawn, ("transforms", Enumerable.Range(0, 4).Select(i => Make($"SpawnPoint{i}", spawn.transform, -8 + 4 * i, -4).transform).ToArray()));
+
+        GameObject island = Make("Island", x: -8, y: 3);
+        island.layer = LayerMask.NameToLayer("GameGround");
+        island.AddComponent<CircleCollider2D>().radius = 2;
+
+        for (int i = 0; i < enemies.Length; i++)
+        {
+            GameObject enemy = Boat($"Enemy{i + 1}", null, enemies[i].x, enemies[i].y, enemy: true);
+            enemy.transform.rotation = Quaternion.Euler(0, 0, enemies[i].rotation);
+            Slider bar = NewSlider("HealthBar", enemy.transform, 100, 100);
+            Add<RotationBindingScript>(bar.gameObject, ("target", enemy.transform));
+            Add<EnemyHudController>(enemy, ("healthSlider", bar));
+            Add<BasicEnemyBrain>(enemy, ("canShoot", enemies[i].canShoot));
+        }
+        BackgroundSound(new[] { "LevelMusic" }, new[] { "Waves" });
+    }
+
+    private static GameObject CannonHud(string name, Transform parent)
+    {
+        GameObject cannon = Make(name, parent);
+        cannon.AddComponent<Slider>().value = 1;
+        cannon.AddComponent<Animator>();
+        return cannon;
     }
 
     // A boat as the player prefab and the enemies share it: the heading is -right, cannons fire along their attack points' up.

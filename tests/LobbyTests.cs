@@ -11,7 +11,7 @@ public class LobbyTests
         $@"PlayerBackground{i} .*\n    LobbySlot{i} .* image RGBA\({colour}, 1.00\)\n      ControllerIcon .*{(icon == "controller" ? "" : " off")}\n      KeyboardIcon .*{(icon == "keyboard" ? "" : " off")}\n";
 
     private static string Boat(int i, float x, string scheme, string colour) =>
-        $@"Boat\(Clone\) \({x:0.00}, -2.00\) rot 0 player {i} scheme {scheme} map UI .*\n  Sail .*\n  Circle .* sprite RGBA\({colour}, 1.00\)";
+        $@"Boat\(Clone\) \({x:0.00}, -2.00\) rot 0 .*player {i} scheme {scheme} map UI .*\n  Sail .*\n  Circle .* sprite RGBA\({colour}, 1.00\)";
 
     [Fact]
     public void OpeningTheLobbyEnablesJoiningButTheMainMenuDoesNot()

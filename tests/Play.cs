@@ -24,6 +24,18 @@ public static class Play
     // The screens the output holds, in order.
     public static string[] Screens(string output) => output.Split("== scene ").Skip(1).ToArray();
 
+    // The screen's line of an object, by the start of its name.
+    public static string Line(string screen, string name) =>
+        screen.Split('\n').FirstOrDefault(l => l.TrimStart().StartsWith(name)) ?? throw new Xunit.Sdk.XunitException($"no {name} on screen");
+
+    // The commands that start Level1 with one keyboard player, or more.
+    public static string[] ToLevel(int players = 1) =>
+        new[] { "wait 5", "click MainMenuController StartMultiplayerLobby", "wait 0.1" }
+            .Concat(Enumerable.Repeat("join Keyboard", players)).Concat(new[] { "wait 0.1", "0 Start" }).ToArray();
+
+    // The commands that start Level1 and run it to "Go!".
+    public static string[] ToGo(int players = 1) => ToLevel(players).Append("wait 7.2").ToArray();
+
     // The first number after a pattern in a text, such as a slider's value.
     public static float Number(string text, string pattern) =>
         float.Parse(Regex.Match(text, pattern + @"\s*(-?[\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
