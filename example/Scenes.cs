@@ -15,10 +15,10 @@ public static class Scenes
         SceneManager.Register("MainMenu", MainMenu);
         SceneManager.Register("MultiplayerLobby", MultiplayerLobby);
         // Each level: its wind (direction, magnitude), then its enemies (x, y, rotation, canShoot).
-        SceneManager.Register("Level1", () => Level(40, 10, (-8, -6, 0, false)));
-        SceneManager.Register("Level2", () => Level(90, 10, (-8, -6, 0, false), (-8, 0, 0, true)));
-        SceneManager.Register("Level3", () => Level(180, 12, (-8, -6, 0, false), (-8, 0, 0, true), (6, 4, 180, true)));
-        SceneManager.Register("Level4", () => Level(270, 14, (-8, -6, 0, false), (-8, 0, 0, true), (6, 4, 180, true), (8, -8, 90, true)));
+        SceneManager.Register("Level1", () => Level(40, 10, (-8.1f, -6, 0, false)));
+        SceneManager.Register("Level2", () => Level(90, 10, (-12, -4, 90, true), (-4, -4, 90, true)));
+        SceneManager.Register("Level3", () => Level(180, 10, (-8, -2, 0, false), (-12, -10, 0, false)));
+        SceneManager.Register("Level4", () => Level(270, 10, (-4, -10, 0, false), (0, -10, 0, false), (0, -14, 0, false)));
     }
 
     private static void Boot()
@@ -117,16 +117,17 @@ public static class Scenes
         Add<WindController>(Make("Wind", tag: "LevelWind"), ("direction", windDirection), ("magnitude", windMagnitude));
 
         GameObject spawn = Make("PlayerSpawn");
-        Add<PlayerSpawnController>(spawn, ("transforms", Enumerable.Range(0, 4).Select(i => Make($"SpawnPoint{i}", spawn.transform, -8 + 4 * i, -4).transform).ToArray()));
+        Add<PlayerSpawnController>(spawn, ("transforms", new[] { (-8, -4), (-12, -8), (-4, -8), (0, -12) }.Select((p, i) => Make($"SpawnPoint{i}", spawn.transform, p.Item1, p.Item2).transform).ToArray()));
 
-        GameObject island = Make("Island", x: -8, y: 3);
+        GameObject island = Make("Island", x: -10, y: 3);
         island.layer = LayerMask.NameToLayer("GameGround");
-        island.AddComponent<CircleCollider2D>().radius = 2;
+        island.AddComponent<CircleCollider2D>().radius = 2.5f;
 
         for (int i = 0; i < enemies.Length; i++)
         {
             GameObject enemy = Boat($"Enemy{i + 1}", null, enemies[i].x, enemies[i].y, enemy: true);
             enemy.transform.rotation = Quaternion.Euler(0, 0, enemies[i].rotation);
+            Engine.Set(enemy.GetComponent<BoatController>(), "maxHealth", 60f);
             Slider bar = NewSlider("HealthBar", enemy.transform, 100, 100);
             Add<RotationBindingScript>(bar.gameObject, ("target", enemy.transform));
             Add<EnemyHudController>(enemy, ("healthSlider", bar));

@@ -18,7 +18,11 @@ namespace UnityEngine
         // Degrees about z: the body's transform turns with it.
         public float rotation { get => transform.rotation.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
 
-        public void AddForce(Vector2 force) => this.force += force;
+        // A body left out of the simulation takes no force.
+        public void AddForce(Vector2 force)
+        {
+            if (simulated) this.force += force;
+        }
     }
 
     public class Collider2D : Behaviour

@@ -10,7 +10,7 @@ public class LevelTests
     [Fact]
     public void TheCountdownRunsInOrderWithTimeFrozenUntilGo()
     {
-        string[] screens = Screens(Play.ToLevel(2), "wait 0.5", "screen", "join Gamepad", "wait 3", "screen", "wait 1", "screen",
+        string[] screens = Screens(Play.ToLevel("Keyboard", "Keyboard"), "wait 0.5", "screen", "join Gamepad", "wait 3", "screen", "wait 1", "screen",
             "wait 1", "screen", "wait 1", "screen", "wait 0.5", "screen", "wait 0.5", "screen");
         string[] texts = { "Destroy All Enemies!", "Ready?", "3", "2", "1", "Go!", "" };
         for (int i = 0; i < texts.Length; i++)
@@ -24,9 +24,9 @@ public class LevelTests
     [Fact]
     public void AtReadyPlayersStandAtTheirSpawnsWithTheirHudInTheirColour()
     {
-        string screen = Screens(Play.ToLevel(2), "wait 3.5", "screen")[0];
+        string screen = Screens(Play.ToLevel("Keyboard", "Keyboard"), "wait 3.5", "screen")[0];
         Assert.Contains("Boat(Clone) (-8.00, -4.00) rot 0 velocity (0.00, 0.00) player 0 scheme Keyboard map Player", screen);
-        Assert.Contains("Boat(Clone) (-4.00, -4.00) rot 0 velocity (0.00, 0.00) player 1 scheme Keyboard map Player", screen);
+        Assert.Contains("Boat(Clone) (-12.00, -8.00) rot 0 velocity (0.00, 0.00) player 1 scheme Keyboard map Player", screen);
         Assert.Contains("PlayerHud0 (0.00, 0.00) rot 0\n    Health (0.00, 0.00) rot 0 slider 100.00/100\n      Fill (0.00, 0.00) rot 0 image RGBA(0.00, 1.00, 0.00, 1.00)", screen);
         Assert.Contains("PlayerHud1 (0.00, 0.00) rot 0\n    Health (0.00, 0.00) rot 0 slider 100.00/100\n      Fill (0.00, 0.00) rot 0 image RGBA(0.00, 0.00, 1.00, 1.00)", screen);
         Assert.Matches(@"PlayerHud1 .*\n(.*\n){4}    Sail .* slider 1.00/1", screen);
@@ -64,13 +64,13 @@ public class LevelTests
     public void EnemiesShowFullUprightHealthAndOnlySteerOnceTimeRuns()
     {
         string[] screens = Screens(Play.ToLevel(), "wait 6", "screen", "wait 3", "screen");
-        Assert.Contains("Enemy1 (-8.00, -6.00) rot 0 velocity (0.00, 0.00)", screens[0]);
-        Assert.Contains("HealthBar (-8.00, -6.00) rot 0 slider 100.00/100", screens[0]);
+        Assert.Contains("Enemy1 (-8.10, -6.00) rot 0 velocity (0.00, 0.00)", screens[0]);
+        Assert.Contains("HealthBar (-8.10, -6.00) rot 0 slider 60.00/60", screens[0]);
         string enemy = Play.Line(screens[1], "Enemy1");
-        Assert.DoesNotContain("Enemy1 (-8.00, -6.00)", enemy);
+        Assert.DoesNotContain("Enemy1 (-8.10, -6.00)", enemy);
         Assert.NotEqual(0, Rotation(enemy));
         float bar = Rotation(Play.Line(screens[1], "HealthBar"));
         Assert.True(bar < 1 || bar > 359, $"health bar turned to {bar}");
-        Assert.Contains("slider 100.00/100", Play.Line(screens[1], "HealthBar"));
+        Assert.Contains("slider 60.00/60", Play.Line(screens[1], "HealthBar"));
     }
 }

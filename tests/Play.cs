@@ -28,13 +28,19 @@ public static class Play
     public static string Line(string screen, string name) =>
         screen.Split('\n').FirstOrDefault(l => l.TrimStart().StartsWith(name)) ?? throw new Xunit.Sdk.XunitException($"no {name} on screen");
 
-    // The commands that start Level1 with one keyboard player, or more.
-    public static string[] ToLevel(int players = 1) =>
+    // The commands that start Level1 with players joined from these devices (one keyboard by default).
+    public static string[] ToLevel(params string[] schemes) =>
         new[] { "wait 5", "click MainMenuController StartMultiplayerLobby", "wait 0.1" }
-            .Concat(Enumerable.Repeat("join Keyboard", players)).Concat(new[] { "wait 0.1", "0 Start" }).ToArray();
+            .Concat((schemes.Length > 0 ? schemes : new[] { "Keyboard" }).Select(s => "join " + s)).Concat(new[] { "wait 0.1", "0 Start" }).ToArray();
 
-    // The commands that start Level1 and run it to "Go!".
-    public static string[] ToGo(int players = 1) => ToLevel(players).Append("wait 7.2").ToArray();
+    // The commands that start Level1 and run it until time runs (just after "Go!").
+    public static string[] ToGo(params string[] schemes) => ToLevel(schemes).Append("wait 7.2").ToArray();
+
+    // Level1 until the players are set up ("Ready?"): inputs sent then act when time runs.
+    public static string[] ToReady(params string[] schemes) => ToLevel(schemes).Append("wait 3.5").ToArray();
+
+    // How many times a line occurs in the output.
+    public static int Count(string output, string line) => output.Split('\n').Count(l => l.Contains(line));
 
     // The first number after a pattern in a text, such as a slider's value.
     public static float Number(string text, string pattern) =>
