@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => $"{name} ({GetType().Name})";
-
         public static void Destroy(Object obj)
         {
             if (!obj) return;
@@ -199,8 +197,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
 
         internal void DestroyComponent()
         {
