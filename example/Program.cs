@@ -6,6 +6,7 @@ using System.Reflection;
 using TMPro;
 using UnityEngine.InputSystem;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -45,7 +46,7 @@ public static class Program
                 Screen();
                 break;
             case "join":
-                Engine.Objects.SelectMany(g => g.GetComponents<PlayerInputManager>()).First().JoinPlayer(words[1]);
+                Object.FindObjectsOfType<PlayerInputManager>().First().JoinPlayer(words[1]);
                 break;
             default:
                 // P ACTION [X [Y]]: player P's device sends an action (a button is 1 unless told 0).
@@ -61,9 +62,7 @@ public static class Program
     private static void Click(string typeName, string methodName, string[] args)
     {
         Type type = typeof(GameManager).Assembly.GetType(typeName) ?? throw new ArgumentException($"no type {typeName}");
-        MonoBehaviour target = Engine.Objects.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.GetComponents<MonoBehaviour>())
-            .FirstOrDefault(c => type.IsInstanceOfType(c) && c.enabled) ?? throw new ArgumentException($"no active {typeName}");
+        MonoBehaviour target = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => type.IsInstanceOfType(c) && c.enabled) ?? throw new ArgumentException($"no active {typeName}");
         MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length)
             ?? throw new ArgumentException($"no method {methodName} taking {args.Length} arguments");
         object[] values = method.GetParameters().Select((p, i) => p.ParameterType == typeof(GameObject)

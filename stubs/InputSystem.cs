@@ -32,8 +32,7 @@ namespace UnityEngine.InputSystem
         // Action maps as the editor sets them: map name -> action name -> the method the action calls.
         public Dictionary<string, Dictionary<string, string>> actions = new Dictionary<string, Dictionary<string, string>>();
 
-        public static IEnumerable<PlayerInput> all =>
-            Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<PlayerInput>()).ToList();
+        public static PlayerInput[] all => FindObjectsOfType<PlayerInput>();
 
         public void SwitchCurrentActionMap(string mapName) => currentActionMap = mapName;
 

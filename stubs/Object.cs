@@ -32,6 +32,10 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
+        // The components of a type on active objects.
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -67,7 +67,7 @@ namespace UnityEngine
         private static HashSet<(CircleCollider2D, CircleCollider2D)> touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
         private static List<CircleCollider2D> Colliders() =>
-            Engine.Objects.SelectMany(g => g.GetComponents<CircleCollider2D>()).Where(c => c.InWorld).ToList();
+            Object.FindObjectsOfType<CircleCollider2D>().Where(c => c.InWorld).ToList();
 
         // The nearest collider the ray meets within its distance and layer mask (where it starts inside one, there).
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = -1)
@@ -90,7 +90,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D body in Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).Where(b => b.simulated))
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.simulated))
             {
                 body.velocity = (body.velocity + body.force * (dt / body.mass)) * (1 / (1 + dt * body.drag));
                 body.force = Vector2.zero;
