@@ -129,7 +129,8 @@ public static class Scenes
             enemy.transform.rotation = Quaternion.Euler(0, 0, enemies[i].rotation);
             Engine.Set(enemy.GetComponent<BoatController>(), "maxHealth", 60f);
             Slider bar = NewSlider("HealthBar", enemy.transform, 100, 100);
-            Add<RotationBindingScript>(bar.gameObject, ("target", enemy.transform));
+            // Bound to the HUD's rotation, which never turns, the bar stays upright while the boat turns.
+            Add<RotationBindingScript>(bar.gameObject, ("target", hud.transform));
             Add<EnemyHudController>(enemy, ("healthSlider", bar));
             Add<BasicEnemyBrain>(enemy, ("canShoot", enemies[i].canShoot));
         }

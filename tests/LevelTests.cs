@@ -73,4 +73,16 @@ public class LevelTests
         Assert.True(bar < 1 || bar > 359, $"health bar turned to {bar}");
         Assert.Contains("slider 60.00/60", Play.Line(screens[1], "HealthBar"));
     }
+
+    [Fact]
+    public void ABoundObjectTakesItsTargetsRotationPlusItsDelta()
+    {
+        var target = new UnityEngine.GameObject("Target");
+        target.transform.rotation = UnityEngine.Quaternion.Euler(0, 0, 30);
+        var bound = new UnityEngine.GameObject("Bound").AddComponent<RotationBindingScript>();
+        UnityEngine.Engine.Set(bound, "target", target.transform);
+        UnityEngine.Engine.Set(bound, "deltaZ", 10f);
+        UnityEngine.Engine.RunFrame();
+        Assert.Equal(40, bound.transform.rotation.eulerAngles.z, 0.01f);
+    }
 }

@@ -19,7 +19,7 @@ public class RotationBindingScript : MonoBehaviour
 
     private void Update()
     {
-        gameObject.transform.rotation = Quaternion.Euler(target.transform.rotation.x + deltaX, target.transform.rotation.y + deltaY, target.transform.rotation.z + deltaZ);
+        gameObject.transform.rotation = Quaternion.Euler(target.transform.rotation.eulerAngles.x + deltaX, target.transform.rotation.eulerAngles.y + deltaY, target.transform.rotation.eulerAngles.z + deltaZ);
     }
 
 }
