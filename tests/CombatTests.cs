@@ -1,6 +1,6 @@
 using System.Text.RegularExpressions;
 
-// Issue 5: fight a level through: aim, fire and reload, hits, ramming, enemy fire, sinking and the
+// Fight a level through: aim, fire and reload, hits, ramming, enemy fire, sinking and the
 // next level, victory, defeat, pause.
 public class CombatTests
 {

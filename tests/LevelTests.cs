@@ -1,4 +1,4 @@
-// Issue 4: start a level and sail it: countdown, spawn, HUD, steering and sail, wind, enemy boats.
+// Start a level and sail it: countdown, spawn, HUD, steering and sail, wind, enemy boats.
 public class LevelTests
 {
     private static string[] Screens(string[] start, params string[] commands) => Play.Screens(Play.Run(start.Concat(commands).ToArray()));

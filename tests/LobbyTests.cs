@@ -1,6 +1,6 @@
 using System.Text.RegularExpressions;
 
-// Issue 3: the co-op lobby: open it, join, leave, go back, control-scheme switching.
+// The co-op lobby: open it, join, leave, go back, control-scheme switching.
 public class LobbyTests
 {
     private static readonly string[] ToLobby = { "wait 5", "click MainMenuController StartMultiplayerLobby", "wait 0.1" };

@@ -1,4 +1,4 @@
-// Issue 2: boot, loading screen, main menu, its sound and menus, quit.
+// Boot, loading screen, main menu, its sound and menus, quit.
 public class MenuTests
 {
     [Fact]
