@@ -92,15 +92,13 @@ public class CannonBallController : MonoBehaviour
         {
             boatController.TakeDamage(DAMAGE_AMOUNT, rigidBody.velocity * CANNON_BALL_FORCE_MULTIPLIER);
             GameAudioController.instance.PlaySound(impactShipSound, GameSoundType.Game);
-            var particles1 = Instantiate(boatHitParticles, transform.position, gameObject.transform.rotation);
-            particles1.Play();
+            Instantiate(boatHitParticles, transform.position, gameObject.transform.rotation).Play();
             gameObject.SetActive(false);
             return;
         }
 
         GameAudioController.instance.PlaySound(impactGroundSound, GameSoundType.Game);
-        var particles2 = Instantiate(boatHitParticles, transform.position, gameObject.transform.rotation);
-        particles2.Play();
+        Instantiate(boatHitParticles, transform.position, gameObject.transform.rotation).Play();
         gameObject.SetActive(false);
     }
 
