@@ -23,7 +23,7 @@ public class PlayerInputManagerController : MonoBehaviour
 
     private bool playersCanJoin = false;
 
-    private Color[] DEFAULT_PLAYER_COLORS = new Color[4]
+    private Color[] DEFAULT_PLAYER_COLORS = new Color[MAX_NUMBER_OF_PLAYERS]
     {
         Color.green,
         Color.blue,
