@@ -71,7 +71,7 @@ public class BoatController : MonoBehaviour
         Raising = 3
     }
 
-    AnchorState isAnchored;
+    AnchorState anchorState;
 
     AudioSource boatImpactSound;
     
@@ -277,7 +277,7 @@ public class BoatController : MonoBehaviour
     {
         if (!isEnabled) return;
 
-        if (isAnchored == AnchorState.Dropped || isAnchored == AnchorState.Raising)
+        if (anchorState == AnchorState.Dropped || anchorState == AnchorState.Raising)
         {
             return;
         }
