@@ -273,11 +273,11 @@ public class PlayerInputManagerController : MonoBehaviour
             if (players[i].playerInput == null) continue;
             if (players[i].playerInput.gameObject == null) continue;
 
-            GameObject temp = players[i].playerInput.gameObject;
+            GameObject playerObject = players[i].playerInput.gameObject;
 
             players[i] = null;
 
-            Destroy(temp);
+            Destroy(playerObject);
 
         }
 
@@ -293,12 +293,12 @@ public class PlayerInputManagerController : MonoBehaviour
 
         PlayerLeave(index);
 
-        Player temp = players[index];
+        Player player = players[index];
         players[index] = null;
 
-        if(temp != null)
+        if(player != null)
         {
-            Destroy(temp.playerInput.gameObject);
+            Destroy(player.playerInput.gameObject);
         }
 
         yield return new WaitForEndOfFrame();     
